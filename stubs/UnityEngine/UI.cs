@@ -1,0 +1,7 @@
+// Stand-in for Unity's UI text: it holds the text.
+namespace UnityEngine.UI;
+
+public class Text : Component
+{
+    public string text;
+}

@@ -31,8 +31,6 @@ public class BlockSpawner : MonoBehaviour
         GameObject appleObj = Instantiate(blockPrefabs,new Vector2(Random.Range(bottomLeftPosition.x,topRightPosition.x),topRightPosition.y),Quaternion.identity);
         appleObj.GetComponent<Block>().SetBadBlockValueAndGenerateColor(DiceRandomBadBlock());
         appleObj.GetComponent<Block>().SetFallSpeed(fallSpeed);
-        // Spawning stops only by not rescheduling, so a call already pending still runs once after
-        // game over.
         if (!isGameOver) {
             Invoke("SpawnRandomBlock",spawnDiffTime);
         }
@@ -41,6 +39,7 @@ public class BlockSpawner : MonoBehaviour
 
     public void CancelSpawnBlocks(){
         isGameOver = true;
+        CancelInvoke("SpawnRandomBlock");
     }
 
     private bool DiceRandomBadBlock () {

@@ -29,12 +29,11 @@ public class GameManager : MonoBehaviour
     }
 
     public void GameOver() {
-        // The stored best is read before it is updated, so the game-over screen shows the best
-        // from before this round, even when this round beats it.
         int maxScore = PlayerPrefs.GetInt("MAX_SCORE",0);
         if (score > maxScore) {
             PlayerPrefs.SetInt("MAX_SCORE",score);
             PlayerPrefs.Save();
+            maxScore = score;
         }
         isGameOver = true;
         blockSpawner.CancelSpawnBlocks();

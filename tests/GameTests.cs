@@ -14,6 +14,16 @@ public class GameTests
     static Block Drop(float x, float y) =>
         Instantiate(FindObjectOfType<BlockSpawner>().blockPrefabs, new Vector2(x, y), Quaternion.identity).GetComponent<Block>();
 
+    // Starts, scores points, then taps a red block.
+    static void Round(int points)
+    {
+        Tap(300, 500);
+        for (int i = 0; i <= points; i++) {
+            Drop(0, 0).isBadBlock = i == points;
+            Tap(300, 500);
+        }
+    }
+
     [Fact]
     public void FirstTapOnlyStarts()
     {
@@ -24,5 +34,33 @@ public class GameTests
         Assert.False(block.isItGotHit);
         Wait(2.05f);
         Assert.InRange(FindObjectsOfType<Block>()[1].transform.position.y, 4.9f, 5);
+    }
+
+    [Fact]
+    public void RedBlockTappedEndsTheGameAndSpawning()
+    {
+        Tap(300, 500);
+        Wait(2.5f);
+        Round(0);
+        Assert.True(Game.gameOverCanvas.gameObject.activeSelf);
+        Wait(5);
+        Assert.Empty(FindObjectsOfType<Block>());
+        var block = Drop(0, 0);
+        Tap(300, 500);
+        Assert.False(block.isItGotHit);
+    }
+
+    [Fact]
+    public void BestScoreIsShownAndKeptThroughARestart()
+    {
+        PlayerPrefs.SetInt("MAX_SCORE", 2);
+        Round(3);
+        Assert.Equal("000000003", Game.gameOverMaxScoreText.text);
+        Game.RestartGame();
+        Assert.True(Game.tapToStart.gameObject.activeSelf);
+        Round(1);
+        Assert.Equal("000000001", Game.gameOverScoreText.text);
+        Assert.Equal("000000003", Game.gameOverMaxScoreText.text);
+        Assert.Equal(3, PlayerPrefs.GetInt("MAX_SCORE", 0));
     }
 }

@@ -111,6 +111,7 @@ public class Component : Object
 public class MonoBehaviour : Component
 {
     public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Engine.time + time));
+    public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName);
 }
 
 public class Rigidbody2D : Component

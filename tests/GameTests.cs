@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Program;
@@ -37,6 +38,43 @@ public class GameTests
     }
 
     [Fact]
+    public void SpawnerRules()
+    {
+        var spawner = FindObjectOfType<BlockSpawner>();
+        for (int i = 1; i <= 100; i++) {
+            spawner.SpawnRandomBlock();
+            var block = FindObjectsOfType<Block>()[i - 1];
+            Assert.Equal(spawner.fallSpeed, block.myBody.velocity.y);
+            Assert.Equal(block.isBadBlock, block.GetComponent<SpriteRenderer>().color.Equals(Color.red));
+            Assert.InRange(spawner.nextBlockToIncreaseFallSpeed - i, 1, 4);
+            if (i == 3) {
+                Assert.Equal(-2, spawner.fallSpeed);
+            }
+        }
+        Assert.Equal(1, spawner.spawnDiffTime, 0.001f);
+        Assert.InRange(FindObjectsOfType<Block>().Count(b => b.isBadBlock), 10, 50);
+    }
+
+    [Fact]
+    public void TappedGoodBlocksBurstForPoints()
+    {
+        Tap(300, 500);
+        var block = Drop(0, 0);
+        block.SetBadBlockValueAndGenerateColor(false);
+        Drop(0.5f, 0.5f).transform.localScale = new Vector2(1, 2.7f);
+        Tap(300, 500);
+        Assert.Equal("000000003", Game.scoreText.text);
+        Assert.Equal(block.color, FindObjectOfType<ParticleSystem>().main.startColor);
+        Wait(2.05f);
+        Assert.Null(FindObjectOfType<ParticleSystem>());
+        Drop(0, 0);
+        Input.touches = [new Touch { position = new Vector2(300, 500) }];
+        Engine.Step(0);
+        Input.touches = [];
+        Assert.Equal("000000004", Game.scoreText.text);
+    }
+
+    [Fact]
     public void RedBlockTappedEndsTheGameAndSpawning()
     {
         Tap(300, 500);
@@ -48,6 +86,21 @@ public class GameTests
         var block = Drop(0, 0);
         Tap(300, 500);
         Assert.False(block.isItGotHit);
+    }
+
+    [Fact]
+    public void OnlyAGoodBlockFallingOutOfViewEndsTheGame()
+    {
+        Tap(300, 500);
+        var red = Drop(0, -5);
+        red.isBadBlock = true;
+        red.SetFallSpeed(-1);
+        Wait(1);
+        Assert.Empty(FindObjectsOfType<Block>());
+        Assert.False(Game.isGameOver);
+        Drop(0, -5).SetFallSpeed(-1);
+        Wait(1);
+        Assert.True(Game.isGameOver);
     }
 
     [Fact]

@@ -13,7 +13,6 @@ public static class SceneManager
 
     public static Scene GetActiveScene() => active;
 
-    // Drops the old scene's objects and Invokes, then builds and wakes the new one.
     public static void LoadScene(string sceneName)
     {
         Engine.objects.Clear();

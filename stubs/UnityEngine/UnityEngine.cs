@@ -92,7 +92,7 @@ public class Transform
 {
     public Vector2 position, localScale = new(1, 1);
 
-    // Whether the box of localScale around position overlaps one of size around center.
+    // Whether a box of localScale around position meets one of size around center.
     internal bool Overlaps(Vector2 center, Vector2 size) =>
         Math.Abs(position.x - center.x) * 2 <= localScale.x + size.x && Math.Abs(position.y - center.y) * 2 <= localScale.y + size.y;
 }

@@ -4,7 +4,7 @@ using Xunit;
 using static Program;
 using static UnityEngine.Object;
 
-// The engine's state is static: one class, so the tests run one at a time.
+// The engine's state is static, so the tests stay in one class.
 public class GameTests
 {
     public GameTests() => LoadMain();
@@ -15,7 +15,6 @@ public class GameTests
     static Block Drop(float x, float y) =>
         Instantiate(FindObjectOfType<BlockSpawner>().blockPrefabs, new Vector2(x, y), Quaternion.identity).GetComponent<Block>();
 
-    // Starts, scores points, then taps a red block.
     static void Round(int points)
     {
         Tap(300, 500);
@@ -30,6 +29,8 @@ public class GameTests
     {
         Assert.Equal("000000000", Game.scoreText.text);
         var block = Drop(0, 0);
+        Input.leftButton = true;
+        Engine.Step(0);
         Tap(300, 500);
         Assert.False(Game.tapToStart.gameObject.activeSelf);
         Assert.False(block.isItGotHit);

@@ -92,7 +92,6 @@ public class Transform
 {
     public Vector2 position, localScale = new(1, 1);
 
-    // Whether a box of localScale around position meets one of size around center.
     internal bool Overlaps(Vector2 center, Vector2 size) =>
         Math.Abs(position.x - center.x) * 2 <= localScale.x + size.x && Math.Abs(position.y - center.y) * 2 <= localScale.y + size.y;
 }
@@ -179,11 +178,12 @@ public struct Touch
 public static class Input
 {
     public static Touch[] touches = [];
-    public static bool leftButton;
+    internal static bool down;
+    public static bool leftButton { get; set { down |= value && !field; field = value; } }
     public static Vector2 mousePosition;
     public static int touchCount => touches.Length;
     public static Touch GetTouch(int index) => touches[index];
-    public static bool GetMouseButton(int button) => button == 0 && leftButton;
+    public static bool GetMouseButtonDown(int button) => button == 0 && down;
 }
 
 // Saved to PlayerPrefs.txt in the working directory, read back at first use.
@@ -208,6 +208,7 @@ public static class Engine
     {
         time += seconds;
         Array.ForEach(Object.FindObjectsOfType<MonoBehaviour>(), script => script.Send("Update"));
+        Input.down = false;
         foreach (var call in invokes.Where(i => i.at <= time).ToList()) {
             invokes.Remove(call);
             call.target.Send(call.method);

@@ -28,9 +28,9 @@ public class BlockSpawner : MonoBehaviour
         Vector2 bottomLeftPosition = Camera.main.ViewportToWorldPoint(new Vector2(0f,0f));
         Vector2 topRightPosition = Camera.main.ViewportToWorldPoint(new Vector2(1f,1f));
         Random.Range(20, 70);
-        GameObject appleObj = Instantiate(blockPrefabs,new Vector2(Random.Range(bottomLeftPosition.x,topRightPosition.x),topRightPosition.y),Quaternion.identity);
-        appleObj.GetComponent<Block>().SetBadBlockValueAndGenerateColor(DiceRandomBadBlock());
-        appleObj.GetComponent<Block>().SetFallSpeed(fallSpeed);
+        GameObject blockObj = Instantiate(blockPrefabs,new Vector2(Random.Range(bottomLeftPosition.x,topRightPosition.x),topRightPosition.y),Quaternion.identity);
+        blockObj.GetComponent<Block>().SetBadBlockValueAndGenerateColor(DiceRandomBadBlock());
+        blockObj.GetComponent<Block>().SetFallSpeed(fallSpeed);
         if (!isGameOver) {
             Invoke("SpawnRandomBlock",spawnDiffTime);
         }

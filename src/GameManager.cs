@@ -85,7 +85,7 @@ public class GameManager : MonoBehaviour
 
         // if the user using a mouse
         if(Input.GetMouseButtonDown(0)){
-            touchPoint = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            touchPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             Debug.Log("MOUSE TOUCH WITH touch point "+touchPoint);
             withTouchPoint = true;
         }
